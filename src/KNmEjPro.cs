@@ -55,9 +55,11 @@ namespace KNmEjProBD
         {
             g_valueA = valueA;
             g_valueB = valueB;
-            // Each call replaces com with a new channel and does not close the old one. Because
-            // the contract requires sessions, any server-side session state starts fresh on the
-            // new channel.
+            // Each call aborts the old channel and replaces com with a new one. Because the
+            // contract requires sessions, any server-side session state starts fresh on the new
+            // channel.
+            if (com != null)
+                ((IClientChannel)com).Abort();
             com = new ServiceWrapper<IKNmEjProWCF>(valueA, valueB).Channel;
         }
 
@@ -80,24 +82,15 @@ namespace KNmEjProBD
             }
             catch (CommunicationException e)
             {
-                // Reconnects and retries once. A second failure is not caught here, so it reaches
-                // the caller as a raw WCF exception rather than a COMException. A retried update
-                // may be applied twice if the first call reached the server.
+                // Reconnects and logs in again, but does not resend: the update may already have
+                // been applied on the server, so the caller gets the inactivity message instead.
                 InicializaServer();
-                retVal = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
-                if (retVal == null)
-                    return DBNull.Value;
-                else
-                    return retVal;
+                throw new COMException(e.GetType().FullName + Message);
             }
             catch (TimeoutException e)
             {
                 InicializaServer();
-                retVal = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
-                if (retVal == null)
-                    return DBNull.Value;
-                else
-                    return retVal;
+                throw new COMException(e.GetType().FullName + Message);
             }
             catch (Exception e)
             {
@@ -526,23 +519,15 @@ namespace KNmEjProBD
             }
             catch (CommunicationException e)
             {
-                // Retries after relogin. The input is cast again because the ArrDataIN from the
-                // try block is not in scope here. A retried statement may run twice on the server.
+                // Reconnects and logs in again, but does not rerun the statement: it may already
+                // have run on the server.
                 InicializaServer();
-                object[] ArrDataIN = (object[])pDataIN;
-                object[] pArrDataOut;
-                int retVal = com.EjecutarSQL(ArrDataIN, out pArrDataOut, out pStError);
-                pDataOUT = pArrDataOut;
-                return retVal;
+                throw new COMException(e.GetType().FullName + "  " + Message);
             }
             catch (TimeoutException e)
             {
                 InicializaServer();
-                object[] ArrDataIN = (object[])pDataIN;
-                object[] pArrDataOut;
-                int retVal = com.EjecutarSQL(ArrDataIN, out pArrDataOut, out pStError);
-                pDataOUT = pArrDataOut;
-                return retVal;
+                throw new COMException(e.GetType().FullName + "  " + Message);
             }
             catch (Exception e)
             {
@@ -618,8 +603,7 @@ namespace KNmEjProBD
         public void Dispose()
         {
             // A faulted channel must be aborted, because Close on a faulted channel throws. Only
-            // the current channel is released here, not any channel replaced earlier by
-            // Set_Appserver.
+            // the current channel is left to release here; Set_Appserver aborts the ones it replaces.
             if (com != null)
             {
                 IClientChannel channel = (IClientChannel)com;

@@ -162,9 +162,19 @@ namespace KNmEjProBD.Tests
             int count;
             RestartServer();
             Assert.Equal("ana AS_GetRecords(\"p\", 1, 0, \"\", {\"x\"}, \"own\")", server.AS_GetRecords("p", 1, out count, 0, "", ref parameters, ref owner));
+        }
+
+        [Fact]
+        public void UpdatesAndSqlAreNotResentAfterTheServerRestartsButLogInAgain()
+        {
+            KNmEjPro server = LoggedIn();
+            object owner = "own";
+            int count;
             RestartServer();
+            Assert.Contains("El tiempo de inactividad", Assert.Throws<COMException>(() => server.AS_ApplyUpdates("p", "delta", 0, out count, ref owner)).Message);
             Assert.Equal(DBNull.Value, server.AS_ApplyUpdates("p", "delta", 0, out count, ref owner));
             RestartServer();
+            Assert.Contains("El tiempo de inactividad", Assert.Throws<COMException>(() => server.EjecutarSQL(new object[] { "select" }, out data, out error)).Message);
             Assert.Equal(1, server.EjecutarSQL(new object[] { "select" }, out data, out error));
             Assert.Equal(new object[] { "ana", "", "select" }, (object[])data);
         }
