@@ -44,23 +44,23 @@ namespace KNmEjProBD
         /// </summary>
         private void InicializaServer()
         {
-            Set_Appserver(g_valueA, g_valueB);
+            Set_Appserver(g_host, g_port);
             if (ProgramLogin(g_data_in, out g_data_out, out g_Txterror) == 1)
                 throw new COMException(g_Txterror);
         }
 
-        private string g_valueA;
-        private string g_valueB;
-        public void Set_Appserver(String valueA, String valueB)
+        private string g_host;
+        private string g_port;
+        public void Set_Appserver(String host, String port)
         {
-            g_valueA = valueA;
-            g_valueB = valueB;
+            g_host = host;
+            g_port = port;
             // Each call aborts the old channel and replaces com with a new one. Because the
             // contract requires sessions, any server-side session state starts fresh on the new
             // channel.
             if (com != null)
                 ((IClientChannel)com).Abort();
-            com = new ServiceWrapper<IKNmEjProWCF>(valueA, valueB).Channel;
+            com = new ServiceWrapper<IKNmEjProWCF>(host, port).Channel;
         }
 
         public object AS_ApplyUpdates(string ProviderName, object Delta, int MaxErrors, out int ErrorCount, ref object OwnerData)

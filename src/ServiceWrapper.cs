@@ -3,14 +3,13 @@ using System.ServiceModel;
 namespace KactusDiscovery
 {
     /// <summary>
-    /// Opens the session channel of contract T to the app server at net.tcp://{valueA}:{valueB}/,
-    /// where valueA is the app server's host and valueB its port.
+    /// Opens the session channel of contract T to the app server at net.tcp://{host}:{port}/.
     /// </summary>
     public class ServiceWrapper<T>
     {
-        public ServiceWrapper(string valueA, string valueB)
+        public ServiceWrapper(string host, string port)
         {
-            ChannelFactory<T> factory = new ChannelFactory<T>(new NetTcpBinding(SecurityMode.None), "net.tcp://" + valueA + ":" + valueB + "/");
+            ChannelFactory<T> factory = new ChannelFactory<T>(new NetTcpBinding(SecurityMode.None), "net.tcp://" + host + ":" + port + "/");
             factory.Open();
             Channel = factory.CreateChannel();
         }
