@@ -12,10 +12,10 @@ namespace KNmEjProBD
     /// COMException. Set_Appserver must be called before any other method, because com stays null
     /// until then.
     /// </summary>
-    [System.Runtime.InteropServices.ComVisible(true)]
-    [System.Runtime.InteropServices.ClassInterface(System.Runtime.InteropServices.ClassInterfaceType.AutoDual)]
-    [System.Runtime.InteropServices.Guid("6080BB0E-994C-404C-BC25-CA847D348703")]
-    [System.Runtime.InteropServices.ProgId("KNmEjProBD.KNmEjPro")]
+    [ComVisible(true)]
+    [ClassInterface(ClassInterfaceType.AutoDual)]
+    [Guid("6080BB0E-994C-404C-BC25-CA847D348703")]
+    [ProgId("KNmEjProBD.KNmEjPro")]
     public class KNmEjPro : IAppServerBridge, Midas.IAppServer, IDisposable
     {
         private IKNmEjProWCF com;
@@ -112,7 +112,7 @@ namespace KNmEjProBD
 
             // A single non-array value is wrapped in a one-element array. For example, Params = 5
             // is sent as { 5 }, and DBNull is sent as { "" }.
-            if (Params is object[] && !(Params is DBNull))
+            if (Params is object[])
                 arrParams = (object[])Params;
             else
             {
@@ -457,8 +457,7 @@ namespace KNmEjProBD
             try
             {
                 object[] ArrDataIN = (object[])pDataIN;
-                int sRetorno = com.GenerarRMT(ArrDataIN);
-                return sRetorno;
+                return com.GenerarRMT(ArrDataIN);
             }
             catch (FaultException ex)
             {
@@ -607,7 +606,7 @@ namespace KNmEjProBD
             if (com != null)
             {
                 IClientChannel channel = (IClientChannel)com;
-                if (channel.State == System.ServiceModel.CommunicationState.Faulted)
+                if (channel.State == CommunicationState.Faulted)
                     channel.Abort();
                 else
                     channel.Close();
