@@ -134,14 +134,14 @@ namespace KNmEjProBD
             {
                 throw new COMException(ex.Message);
             }
-            catch (CommunicationException e)
+            catch (CommunicationException)
             {
                 InicializaServer();
                 retVal = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref arrParams, ref OwnerData);
                 Params = "";
                 return retVal;
             }
-            catch (TimeoutException e)
+            catch (TimeoutException)
             {
                 InicializaServer();
                 retVal = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref arrParams, ref OwnerData);
@@ -175,7 +175,7 @@ namespace KNmEjProBD
             {
                 throw new COMException(ex.Message);
             }
-            catch (CommunicationException e)
+            catch (CommunicationException)
             {
                 // Only communication failures are retried here. A timeout goes straight to the
                 // caller with the inactivity message.
@@ -202,7 +202,7 @@ namespace KNmEjProBD
             {
                 throw new COMException(ex.Message);
             }
-            catch (CommunicationException e)
+            catch (CommunicationException)
             {
                 InicializaServer();
                 return com.AS_GetProviderNames();
@@ -227,7 +227,7 @@ namespace KNmEjProBD
             {
                 throw new COMException(ex.Message);
             }
-            catch (CommunicationException e)
+            catch (CommunicationException)
             {
                 InicializaServer();
                 return com.AS_GetParams(ProviderName, ref  OwnerData);
@@ -252,7 +252,7 @@ namespace KNmEjProBD
             {
                 throw new COMException(ex.Message);
             }
-            catch (CommunicationException e)
+            catch (CommunicationException)
             {
                 InicializaServer();
                 return com.AS_RowRequest(ProviderName, Row, RequestType, ref  OwnerData);
