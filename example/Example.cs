@@ -1,4 +1,4 @@
-// Plays the desktop client: connects, logs in and calls each job of KNmEjPro once.
+// Plays the desktop client: connects, logs in and calls each method of KNmEjPro once.
 // Usage: mono Example.exe HOST PORT USER PASSWORD
 using System;
 using System.Linq;
